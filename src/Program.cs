@@ -15,7 +15,7 @@ namespace ObriZa
         [STAThread]
         static void Main()
         {
-            Mutex inner = new Mutex(true,"{49e9090e-51f7-4781-8eb8-222b1bc13290}");
+            Mutex mutex = new Mutex(true,"{49e9090e-51f7-4781-8eb8-222b1bc13290}");
 
             try
             {
@@ -32,13 +32,13 @@ namespace ObriZa
                 // If the value is empty or it's the same as the current user then we can continue
                 if (user == null || string.IsNullOrEmpty(user.ToString()) || Environment.UserName == user.ToString())
                 {
-                    if (inner.WaitOne(TimeSpan.Zero, true))
+                    if (mutex.WaitOne(TimeSpan.Zero, true))
                     {
                         Application.EnableVisualStyles();
                         Application.SetCompatibleTextRenderingDefault(false);
                         Application.Run(new Form1());
 
-                        inner.ReleaseMutex();
+                        mutex.ReleaseMutex();
 
                     }
                     else
