@@ -30,7 +30,7 @@ namespace ObriZa
                 var user = (string)key.GetValue("DefaultUserName");
 
                 // If the value is empty or it's the same as the current user then we can continue
-                if (user == null || string.IsNullOrEmpty(user.ToString()) || Environment.UserName == user.ToString())
+                if (user == null || string.IsNullOrEmpty(user) || Environment.UserName == user)
                 {
                     if (mutex.WaitOne(TimeSpan.Zero, true))
                     {
