@@ -7,6 +7,9 @@ namespace ObriZa
     /// </summary>
     public class Form1 : Form
     {
+        /// <summary>
+        /// Titles the window.
+        /// </summary>
         public Form1()
         {
             Text = "POM";
